@@ -385,9 +385,8 @@ public class GUIMain : MonoBehaviour
 		//-------------
 		timer = spriteToolkit.addSprite("timer0.png", Screen.width, 0,9);
 		
-		// Scale above 0.75 uses full-size timer, below uses half size. At exactly 0.75 neither
-		// branch runs and timerScale keeps its default of zero.
-		if(masterScale.x >.75f)
+		// Scale of 0.75 and above uses full-size timer, below uses half size.
+		if(masterScale.x >=.75f)
 		{
 			timerScale = new Vector3(1f,1f,1f);
 		}
@@ -759,6 +758,7 @@ public class GUIMain : MonoBehaviour
 		
 		//reset the timer.
 		timerTimer = 0;
+		timerID = 0;
 		timer.setSpriteImage("timer0.png");
 		
 		//Determine NumberOfGoodiesToGetPerRound - populate goodiesGoal
@@ -803,8 +803,7 @@ public class GUIMain : MonoBehaviour
 		}
 		else
 		{			
-			// Range with int bounds excludes the top, so x is 0 or 1 and case 2 never runs.
-			int x = UnityEngine.Random.Range(0,2);
+			int x = UnityEngine.Random.Range(0,3);
 
 				switch(x)
 				{

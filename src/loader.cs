@@ -17,6 +17,7 @@ public class loader : MonoBehaviour
 	
 	void Awake ()
 	{
+		deviceScaling ();
 		screenWidth = Screen.width;
 		screenHeight = Screen.height;
 		
