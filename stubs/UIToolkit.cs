@@ -107,7 +107,7 @@ public class UISprite : UIObject
 	internal float alpha = 1;
 	internal Color color = Color.white;
 	Vector2 frame;
-	readonly Dictionary<string, UIAnimation> tweens = new Dictionary<string, UIAnimation> ();
+	readonly List<UIAnimation> tweens = new List<UIAnimation> ();
 	readonly List<UISpriteAnimation> animations = new List<UISpriteAnimation> ();
 	public Vector3 scale = new Vector3 (1, 1, 1);
 	public bool hidden;
@@ -153,19 +153,19 @@ public class UISprite : UIObject
 	public UIAnimation positionTo (float duration, Vector3 target, Func<float, float> ease)
 	{
 		Vector3 from = position;
-		return tween ("position", duration, ease, t => position = t >= 1 ? target : from + (target - from) * t);
+		return tween (duration, ease, t => position = t >= 1 ? target : from + (target - from) * t);
 	}
 
 	public UIAnimation scaleTo (float duration, Vector3 target, Func<float, float> ease)
 	{
 		Vector3 from = scale;
-		return tween ("scale", duration, ease, t => scale = t >= 1 ? target : from + (target - from) * t);
+		return tween (duration, ease, t => scale = t >= 1 ? target : from + (target - from) * t);
 	}
 
 	public UIAnimation alphaTo (float duration, float target, Func<float, float> ease)
 	{
 		float from = alpha;
-		return tween ("alpha", duration, ease, t => alpha = t >= 1 ? target : from + (target - from) * t);
+		return tween (duration, ease, t => alpha = t >= 1 ? target : from + (target - from) * t);
 	}
 
 	/// <summary>
@@ -174,14 +174,17 @@ public class UISprite : UIObject
 	public UIAnimation colorTo (float duration, Color target, Func<float, float> ease)
 	{
 		Color from = color;
-		return tween ("color", duration, ease, t => color = t >= 1 ? target : new Color (from.r + (target.r - from.r) * t,
+		return tween (duration, ease, t => color = t >= 1 ? target : new Color (from.r + (target.r - from.r) * t,
 			from.g + (target.g - from.g) * t, from.b + (target.b - from.b) * t, 1));
 	}
 
-	// A new tween of a property replaces the one running on it.
-	UIAnimation tween (string property, float duration, Func<float, float> ease, Action<float> apply)
+	// Tweens of one property run side by side, each to its own end; applied in the order they
+	// started, the later-started one sets the value while they overlap.
+	UIAnimation tween (float duration, Func<float, float> ease, Action<float> apply)
 	{
-		return tweens [property] = new UIAnimation (duration, ease, apply);
+		UIAnimation animation = new UIAnimation (duration, ease, apply);
+		tweens.Add (animation);
+		return animation;
 	}
 
 	public void destroy ()
@@ -192,9 +195,9 @@ public class UISprite : UIObject
 
 	internal void step ()
 	{
-		foreach (KeyValuePair<string, UIAnimation> running in tweens.ToList ())
-			if (!running.Value.step ())
-				tweens.Remove (running.Key);
+		foreach (UIAnimation running in tweens.ToList ())
+			if (!running.step ())
+				tweens.Remove (running);
 		foreach (UISpriteAnimation animation in animations)
 			animation.step ();
 	}

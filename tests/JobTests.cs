@@ -76,10 +76,14 @@ public class JobTests : GameTest
 		Assert.True (main.GetComponent<AudioSource> ().isPlaying);
 		Assert.Equal ((slot.position.x, slot.position.y), (hint.position.x, hint.position.y));
 		Assert.Single (Shown ("button " + main.goodiesGoal [0].image + " at 137,669 size 48x48 depth 4 alpha 0.3 tint 0.5,0.5,0.5 disabled"));
-		Assert.True (Field<UISprite> (main, "timer").position.x < Screen.width);
 		Assert.Equal (2000, Field<UIButton> (main, "dialogueStartLevelButton").position.y);
 		Assert.All (main.goodiesList, g => Assert.True (g.myActive));
 		Assert.Single (Shown ("princessUp.png"));
+		// 2.5 s after the tap the slide-in is over: nine tenths of the timer's width at rest (a
+		// step may be shaking it) are on screen.
+		Player.Wait (1f);
+		UISprite timer = Field<UISprite> (main, "timer");
+		Assert.True (timer.position.x <= Screen.width - 0.9f * timer.width / timer.scale.x);
 	}
 
 	[Fact]
