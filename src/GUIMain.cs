@@ -1067,9 +1067,8 @@ public class GUIMain : MonoBehaviour
 		for(int i = 0;i < goodiesList.Count;i++)
 		{
 			speedGain = 1.0f;
-			// With int division the upper bound is playerLevel/2 rounded down, so at level 1 it is
-			// 0 and the range runs backwards; the result is capped at 15.
-			baseSpeed = UnityEngine.Random.Range(.6f,playerLevel/2);
+			// The upper bound is half the level; the result is capped at 15.
+			baseSpeed = UnityEngine.Random.Range(.6f,playerLevel/2f);
 			
 			if(baseSpeed > 15)
 			{

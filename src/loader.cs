@@ -165,7 +165,10 @@ public class loader : MonoBehaviour
 	void munchkinLogoButtonClick (UIButton sender)
 	{
 		
-		// Runs from a tap, a backdrop tap or the 2 s timer; the timer passes a null sender.
+		// Runs from a tap, a backdrop tap or the 2 s timer, whichever comes first; the timer passes
+		// a null sender.
+		if (munchkinLogo.disabled)
+			return;
 		munchkinLogo.disabled = true;
 		StartCoroutine (fadeToTitle (0.1f));
 		StartCoroutine (waitAndStartGame (4f));

@@ -24,6 +24,8 @@ public class RuleTests : GameTest
 		Frames (2);
 		Player.Tap (50, 50);
 		Assert.Single (Shown ("titlescreen.png"));
+		Player.Wait (2.5f);
+		Assert.Single (Regex.Matches (Printed, "sound title"));
 	}
 
 	[Fact]
