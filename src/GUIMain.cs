@@ -504,8 +504,8 @@ public class GUIMain : MonoBehaviour
 			// step 11 gives 2.4.
 			if(timerID > 8)
 			{
-				float y = .2f + timerID/5.0f;
-				AudioManager.instance.playSound(3,y);
+				float pitch = .2f + timerID/5.0f;
+				AudioManager.instance.playSound(3,pitch);
 			}
 
 			timerTimer = 0;
@@ -826,11 +826,11 @@ public class GUIMain : MonoBehaviour
 	{
 		Debug.Log("GUIMAIN: CreateGoodiesGoal");
 		
-		int x1;
+		int goalY;
 		int x;
 		int y;
-		int z;
-		int as1;
+		int goodieVariation;
+		int highRange;
 		
 		int[] uniqueItems;
 		int[] selectedItems;
@@ -839,7 +839,7 @@ public class GUIMain : MonoBehaviour
 	
 		// Goal icons sit 40% down the start dialogue; for four or fewer goals this is moved to 55%
 		// below since there is only one row.
-		x1 = (int)(-basePosition.y + (dialogueStartLevelButton.height * .4));
+		goalY = (int)(-basePosition.y + (dialogueStartLevelButton.height * .4));
 		
 		y = 0;
 		
@@ -852,65 +852,65 @@ public class GUIMain : MonoBehaviour
 		
 		//------
 		//HOW MANY TYPES OF GOODIES SHOULD WE CHOOSE FROM? Lets limit the number for variety
-		z = 0;
+		goodieVariation = 0;
 		
-		// z is how many distinct kinds the goals draw from. Int Range excludes the top, so levels
-		// 5 to 7 always get 2, and from level 25 up it is 2 to 7.
+		// goodieVariation is how many distinct kinds the goals draw from. Int Range excludes the top,
+		// so levels 5 to 7 always get 2, and from level 25 up it is 2 to 7.
 		switch(playerLevel)
 		{
 		case 1:
 		case 2:
 		case 3:
 		case 4:
-			z = 2;
-			Debug.Log("GoodieVariation: goodieVariation = " + z);
+			goodieVariation = 2;
+			Debug.Log("GoodieVariation: goodieVariation = " + goodieVariation);
 			break;
 		case 5:
 		case 6:
 		case 7:
-			z = UnityEngine.Random.Range(2,3);
-			Debug.Log("GoodieVariation: goodieVariation = " + z);
+			goodieVariation = UnityEngine.Random.Range(2,3);
+			Debug.Log("GoodieVariation: goodieVariation = " + goodieVariation);
 			break;
 		case 8:
 		case 9:
 		case 10:
-			z =  UnityEngine.Random.Range(2,4);
-			Debug.Log("GoodieVariation: goodieVariation = " + z);
+			goodieVariation =  UnityEngine.Random.Range(2,4);
+			Debug.Log("GoodieVariation: goodieVariation = " + goodieVariation);
 			break;
 		case 11:
 		case 12:
 		case 13:
 		case 14:
-			z =  UnityEngine.Random.Range(2,5);
-			Debug.Log("GoodieVariation: goodieVariation = " + z);
+			goodieVariation =  UnityEngine.Random.Range(2,5);
+			Debug.Log("GoodieVariation: goodieVariation = " + goodieVariation);
 			break;
 		case 15:
 		case 16:
 		case 17:
 		case 18:
 		case 19:
-			z =  UnityEngine.Random.Range(2,6);
-			Debug.Log("GoodieVariation: goodieVariation = " + z);
+			goodieVariation =  UnityEngine.Random.Range(2,6);
+			Debug.Log("GoodieVariation: goodieVariation = " + goodieVariation);
 			break;
 		case 20:
 		case 21:
 		case 22:
 		case 23:
 		case 24:
-			z =  UnityEngine.Random.Range(2,7);
-			Debug.Log("GoodieVariation: goodieVariation = " + z);
+			goodieVariation =  UnityEngine.Random.Range(2,7);
+			Debug.Log("GoodieVariation: goodieVariation = " + goodieVariation);
 			break;
 		case 25:
 		case 26:
 		case 27:
 		case 28:
 		case 29:
-			z =  UnityEngine.Random.Range(2,8);
-			Debug.Log("GoodieVariation: " + z);
+			goodieVariation =  UnityEngine.Random.Range(2,8);
+			Debug.Log("GoodieVariation: " + goodieVariation);
 			break;
 		default:
-			z =  UnityEngine.Random.Range(2,8);
-			Debug.Log("GoodieVariation: " + z);
+			goodieVariation =  UnityEngine.Random.Range(2,8);
+			Debug.Log("GoodieVariation: " + goodieVariation);
 			break;
 		}
 		
@@ -918,10 +918,10 @@ public class GUIMain : MonoBehaviour
 		//------------
 		//PICK THEM RANDOMLY - BASED ON NUMBER OF VARIATIONS (USUALLY 4 OF EVERY GOODIE)
 		
-		as1 = Mathf.Min(playerLevel + 2,masterGoodiesList.Count);
+		highRange = Mathf.Min(playerLevel + 2,masterGoodiesList.Count);
 		
-		uniqueItems = new int[z];
-		SelectUniqueItemsInRange(as1, uniqueItems);			
+		uniqueItems = new int[goodieVariation];
+		SelectUniqueItemsInRange(highRange, uniqueItems);			
 		
 		selectedItems = new int[numGoodiesToGet];
 		// Kinds repeat round-robin over the goal count: kinds {4, 1} with 5 goals give 4, 1, 4, 1,
@@ -951,7 +951,7 @@ public class GUIMain : MonoBehaviour
 			// Starts the row so the icons, each 1.15 scaled widths apart, are centred on the
 			// screen; rows are at most four wide.
 			x = (xCenter) - (numGoodiesToGet *(int)((goodieTarget.button.width * masterScale.x) * 1.15)/2);
-			x1 = (int)(-(dialogueStartLevelButton.position.y) + (dialogueStartLevelButton.height *.55));				
+			goalY = (int)(-(dialogueStartLevelButton.position.y) + (dialogueStartLevelButton.height *.55));				
 			
 		}
 		else
@@ -983,7 +983,7 @@ public class GUIMain : MonoBehaviour
 			
 			
 			tempGoodie.transform.parent = transform;
-			tempGoodie.button = UIButton.create(itemToolkit, tempGoodie.image,tempGoodie.image,x,x1 + y,goodiesGoalzIndex);
+			tempGoodie.button = UIButton.create(itemToolkit, tempGoodie.image,tempGoodie.image,x,goalY + y,goodiesGoalzIndex);
 			tempGoodie.button.scale = masterScale;
 			tempGoodie.myWanted = true;
 			tempGoodie.button.parentUIObject = dialogueStartLevelButton;
@@ -1049,11 +1049,11 @@ public class GUIMain : MonoBehaviour
      /// </summary>
      private static string CreateStringFromIndices(int[] selectedItems)
      {
-      	var sb = string.Empty;
+      	var letters = string.Empty;
             for (var i = 0; i < selectedItems.Length; i++)
                   if (selectedItems[i] < 26)
-                        sb += (char)((char)65 + selectedItems[i]);
-            return sb;
+                        letters += (char)((char)65 + selectedItems[i]);
+            return letters;
       } 	
  
 	void setGoodiesSpeeds()
