@@ -1052,7 +1052,7 @@ public class GUIMain : MonoBehaviour
       	var letters = string.Empty;
             for (var i = 0; i < selectedItems.Length; i++)
                   if (selectedItems[i] < 26)
-                        letters += (char)((char)65 + selectedItems[i]);
+                        letters += (char)('A' + selectedItems[i]);
             return letters;
       } 	
  
@@ -1285,11 +1285,9 @@ public class GUIMain : MonoBehaviour
 	private void moveGoodieToInventory(goodies goodieToMove)
 	{
 		Debug.Log("GUIMAIN: moveGoodieToInventory");
-		bool found;
-		found = false;
+		bool found = false;
 		
-		Vector3 basePosition;
-		basePosition = goodieToMove.button.position;
+		Vector3 basePosition = goodieToMove.button.position;
 		
 		for(int i = 0;i < goodiesGoal.Count; i++)
 		{
@@ -1315,10 +1313,11 @@ public class GUIMain : MonoBehaviour
 		
 		// Moving the item out of goodiesList stops it being hidden or counted as a distractor
 		// later in the round.
-		goodiesList.Remove(goodieToMove);	goodiesInventory.Add(goodieToMove);
+		goodiesList.Remove(goodieToMove);
+		goodiesInventory.Add(goodieToMove);
 		
 		goodieToMove.button.scaleTo(.5f,inventoryScale,Easing.Quartic.easeIn);
-		goodieToMove.button.positionTo(.5f,new Vector3(basePosition.x,basePosition.y,(float)goodiesInventoryzIndex),Easing.Quartic.easeInOut);
+		goodieToMove.button.positionTo(.5f,new Vector3(basePosition.x,basePosition.y,goodiesInventoryzIndex),Easing.Quartic.easeInOut);
 
 	}
 	
