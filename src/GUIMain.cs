@@ -505,7 +505,7 @@ public class GUIMain : MonoBehaviour
 			if(timerID > 8)
 			{
 				float pitch = .2f + timerID/5.0f;
-				AudioManager.instance.playSound(3,pitch);
+				AudioManager.instance.playSound((int)AudioManager.soundIndex.timerclick,pitch);
 			}
 
 			timerTimer = 0;
@@ -696,7 +696,7 @@ public class GUIMain : MonoBehaviour
 		}
 
 		float playpitch = UnityEngine.Random.Range(1.3f,1.5f);
-		AudioManager.instance.playSound(2,playpitch);
+		AudioManager.instance.playSound((int)AudioManager.soundIndex.youdidit,playpitch);
 		
 		changeGameState(gameStates.endRound);
 
@@ -717,7 +717,7 @@ public class GUIMain : MonoBehaviour
 		actorStopAllAnimations();
 		changeActorState(actorStates.frown);
 		
-		AudioManager.instance.playSound(22,1f);
+		AudioManager.instance.playSound((int)AudioManager.soundIndex.ohnoletstryagain,1f);
 		
 		// Losing reloads the whole scene after the frown and sound, which resets playerLevel to
 		// the value set on the component.
@@ -795,11 +795,11 @@ public class GUIMain : MonoBehaviour
 		//Sound
 		if(numGoodiesToGet == 1)
 		{
-			AudioManager.instance.playSound(5, 1f);
+			AudioManager.instance.playSound((int)AudioManager.soundIndex.findone, 1f);
 		}
 		else if(playerLevel ==1)
 		{
-			AudioManager.instance.playSound(6, 1f);
+			AudioManager.instance.playSound((int)AudioManager.soundIndex.findsome, 1f);
 		}
 		else
 		{			
@@ -808,13 +808,13 @@ public class GUIMain : MonoBehaviour
 				switch(x)
 				{
 					case 0:
-						AudioManager.instance.playSound(7, 1f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.findsomemore, 1f);
 						break; 
 					case 1:
-						AudioManager.instance.playSound(6, 1f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.findsome, 1f);
 						break;
 					case 2:
-						AudioManager.instance.playSound(4, 1f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.canyoupleasehelpme, 1f);
 						break;				
 				}
 		
@@ -1340,7 +1340,7 @@ public class GUIMain : MonoBehaviour
 			
 			//SOUND!
 			float playerpitch = 1.0f + .06f * numGoodiesCollected;
-			AudioManager.instance.playSound(0,playerpitch);
+			AudioManager.instance.playSound((int)AudioManager.soundIndex.ding,playerpitch);
 
 			moveGoodieToInventory(goodieClicked);
 			changeActorState(actorStates.oh);
@@ -1354,34 +1354,34 @@ public class GUIMain : MonoBehaviour
 				switch (x)
 				{
 					case 0:
-						AudioManager.instance.playSound(14,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.thankyousweetie,1.0f);
 						break;
 					case 1:
-						AudioManager.instance.playSound(11,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.ooohthankyou,1.0f);
 						break;
 					case 2:
-						AudioManager.instance.playSound(18,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.yesthatsone,1.0f);
 						break;
 					case 3:
-						AudioManager.instance.playSound(19,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.yesthatsonetreasure,1.0f);
 						break;
 					case 4:
-						AudioManager.instance.playSound(17,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.wonderful,1.0f);
 						break;
 					case 5:
-						AudioManager.instance.playSound(8,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.greatthatsonetreasure,1.0f);
 						break;
 					case 6:
-						AudioManager.instance.playSound(13,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.thankyou,1.0f);
 						break;
 					case 7:
-						AudioManager.instance.playSound(20,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.great,1.0f);
 						break;
 					case 8:
-						AudioManager.instance.playSound(20,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.great,1.0f);
 						break;
 					case 9:
-						AudioManager.instance.playSound(20,1.0f);
+						AudioManager.instance.playSound((int)AudioManager.soundIndex.great,1.0f);
 						break;
 					case 10:
 						break;
@@ -1398,7 +1398,7 @@ public class GUIMain : MonoBehaviour
 			
 			int x = UnityEngine.Random.Range(0,30);
 			
-			// Wrong taps mostly play sound 1; 8 to 17 choose one of four other sounds.
+			// Wrong taps mostly play oops; draws 8 to 17 choose one of four other sounds.
 			switch(x)
 			{
 				case 8:
@@ -1406,21 +1406,21 @@ public class GUIMain : MonoBehaviour
 				case 10:
 				case 11:
 				case 12:
-					AudioManager.instance.playSound(16,playerpitch);
+					AudioManager.instance.playSound((int)AudioManager.soundIndex.uhoh,playerpitch);
 					break;
 				case 13:
 				case 14:
 				case 15:
-					AudioManager.instance.playSound(15,playerpitch);
+					AudioManager.instance.playSound((int)AudioManager.soundIndex.thatsnotone,playerpitch);
 					break;
 				case 16:
-					AudioManager.instance.playSound(9,playerpitch);
+					AudioManager.instance.playSound((int)AudioManager.soundIndex.notonelookingfor,playerpitch);
 					break;
 				case 17:
-					AudioManager.instance.playSound(12,playerpitch);
+					AudioManager.instance.playSound((int)AudioManager.soundIndex.oopslookathints,playerpitch);
 					break;
 				default:
-					AudioManager.instance.playSound(1,playerpitch);
+					AudioManager.instance.playSound((int)AudioManager.soundIndex.oops,playerpitch);
 					break;
 			}			
 			
